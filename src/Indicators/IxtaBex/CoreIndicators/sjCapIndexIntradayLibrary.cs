@@ -629,3 +629,18 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
         }
     }
 }
+
+#region NinjaScript generated code. Neither change nor remove.
+
+namespace NinjaTrader.NinjaScript.Indicators
+{
+    public partial class Indicator
+    {
+        public IxtaBex.CoreIndicators.sjCapIndexIntradayLibrary sjCapIndexIntradayLibrary(string tickerList, double startingValue, double value, int ignoreTicksThresh, bool impactMode)
+        {
+            return AddChildIndicator(new IxtaBex.CoreIndicators.sjCapIndexIntradayLibrary() { TickerList = tickerList, StartingValue = startingValue, Value = value, IgnoreTicksThresh = ignoreTicksThresh, ImpactMode = impactMode });
+        }
+    }
+}
+
+#endregion
