@@ -21,6 +21,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 	
 	public static List<string> LicenseErrors			= new List<string>();
 	private static DateTime lastLicenseFetch			= DateTime.Now.AddMinutes(-3);
+	private static string Server { get { return Environment.GetEnvironmentVariable("SJ_SERVER") ?? "https://licensing.example"; } }
 	
 	
 		public async Task DeactivateLicenseAsync()
@@ -38,7 +39,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 					{ "machineId", machineId },
 				};
 				var content = new FormUrlEncodedContent(values);
-				var response = await client.PostAsync("https://licensing.example/deactivate.php", content);
+				var response = await client.PostAsync(Server + "/deactivate.php", content);
 				var responseString = await response.Content.ReadAsStringAsync();
 			}
 		}
@@ -87,7 +88,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 					};
 					var content = new FormUrlEncodedContent(values);
 			
-					var response = await    client.PostAsync("https://licensing.example/checkin.php", content);
+					var response = await    client.PostAsync(Server + "/checkin.php", content);
 					var responseString = await response.Content.ReadAsStringAsync();
 					// Any reply other than exactly "OK" is treated as one or more errors separated
 					// by '^'; an empty reply adds one empty error.
@@ -144,15 +145,15 @@ namespace NinjaTrader.NinjaScript.AddOns
 		}
 
 		public static class sjFund {
-			public static string dataFile = GetWebEndPoint("https://licensing.example/data/ixtabex.caps.txt");
-			public static string indexesFile = GetWebEndPoint("https://licensing.example/data/indexes.txt");
+			public static string dataFile = GetWebEndPoint(Server + "/data/ixtabex.caps.txt");
+			public static string indexesFile = GetWebEndPoint(Server + "/data/indexes.txt");
+			private static DateTime lastDataFetch		= DateTime.Now.AddMinutes(-31);
 			/// <summary>
 			/// These fields are filled over the network when the class is first touched, so a
 			/// failed download surfaces as a type initialization error.
 			/// </summary>
 			public static Dictionary<string, Dictionary<string, double>> DataDict = new Dictionary<string, Dictionary<string, double>>(InitializeData(dataFile));
 			public static Dictionary<string, string> IndexesDict = new Dictionary<string, string>(InitializeIndexes(indexesFile));
-			private static DateTime lastDataFetch		= DateTime.Now.AddMinutes(-31);
 			
 			public static Dictionary<string, Dictionary<string, double>> InitializeData(string fileContent)
 			{
@@ -190,8 +191,8 @@ namespace NinjaTrader.NinjaScript.AddOns
 			{				
 				// Data is reloaded once more than 30 minutes have passed since the last parse.
 				if (DateTime.Now.Subtract(lastDataFetch).TotalMinutes > 30) {
-					dataFile = GetWebEndPoint("https://licensing.example/data/ixtabex.caps.txt");
-					indexesFile = GetWebEndPoint("https://licensing.example/data/indexes.txt");
+					dataFile = GetWebEndPoint(Server + "/data/ixtabex.caps.txt");
+					indexesFile = GetWebEndPoint(Server + "/data/indexes.txt");
 					DataDict = InitializeData(dataFile);
 					IndexesDict = InitializeIndexes(indexesFile);
 				}
@@ -210,7 +211,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 			{ 
 				// Connecting a UDP socket sends nothing; it only picks the local interface address
 				// used for outbound traffic.
-				socket.Connect("8.8.8.8", 65530); 
+				socket.Connect(Environment.GetEnvironmentVariable("SJ_ROUTE_ADDRESS") ?? "8.8.8.8", 65530); 
 				IPEndPoint endPoint = socket.LocalEndPoint as IPEndPoint; 
 				return endPoint.Address.ToString(); 
 			} 

@@ -8,7 +8,7 @@ namespace NinjaTrader.Core
 	public static class Globals
 	{
 		// The user's data folder, ending with a separator; tests and the example set their own.
-		public static string UserDataDir { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "NinjaTrader 8") + Path.DirectorySeparatorChar;
+		public static string UserDataDir { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify), "NinjaTrader 8") + Path.DirectorySeparatorChar;
 
 		public static SharpDX.Direct2D1.Factory D2DFactory { get; }
 	}
