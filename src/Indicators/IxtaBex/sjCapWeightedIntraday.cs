@@ -334,7 +334,8 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                     //Input errors reported by the basket's index
                     if (BasketsDict[basket].GuestIndy.AppErrors.Count > 0)
                         foreach (string err in BasketsDict[basket].GuestIndy.AppErrors)
-                            AppErrors.Add(err);
+                            if (!AppErrors.Contains(err))
+                                AppErrors.Add(err);
                 }
                 if (AppErrors.Count > 0)
                 {
@@ -350,6 +351,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                 foreach (int index in dummyIndexArray)
                     if (BasketsDict.TryGetValue(index, out Basket basket))
                     {   
+                        basket.GuestIndy.CallOnBarUpdate();
                         // This return leaves the whole method, not just this basket. Any remaining
                         // baskets are skipped for this update.
                         if (!basket.GuestIndy.SjOpens.IsValidDataPoint(0)) //Necessary when using the new loadbalancing process.
@@ -797,7 +799,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                         Log("IxtaBex Error: " + symbol + " is not a valid index.", LogLevel.Error);
                         // This returns the caller's unexpanded list and discards anything already
                         // expanded, so the result can still contain '$' symbols.
-                        processedTickers = tickers; //This should avoid a totally blank chart. AddDataSeries will fail and the error message will show on chart
+                        return tickers; //This should avoid a totally blank chart. AddDataSeries will fail and the error message will show on chart
                     }
                 }
             }
@@ -1100,6 +1102,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                 this.RelSizeNdx = 0;
                 this.AdditionalInfoBoxRows = 0;
                 this.StartingValue = startingValue;
+                this.ExpandedTickerList = "";
             }
             public string TickerList { get; set; }
             public string ExpandedTickerList { get; set; }

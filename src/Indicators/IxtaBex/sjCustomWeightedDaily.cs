@@ -1567,6 +1567,14 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 						index.Symbols.Add(symbol2, new Symbol(symbol2, Convert.ToDouble(tempWeights2[j]) * sign, IgnoreTicksThresh));
 						index.WeightsDict.Add(symbol2, Convert.ToDouble(tempWeights2[j]) * sign);
 
+						//Splits
+						if(SplitsDict.ContainsKey(symbol2))
+						{
+							index.Symbols[symbol2].SplitDate = SplitsDict[symbol2].SplitDate;
+							index.Symbols[symbol2].SplitMultiplier = SplitsDict[symbol2].SplitMultiplier;
+							index.Symbols[symbol2].HasSplit = true;
+						}
+
 						if(!indexSeriesList.Contains(symbol2))
 						{
 							AddDataSeries(symbol2, BarsPeriodType.Minute, 1, MarketDataType.Last);
@@ -1734,9 +1742,9 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 						if(BasketsDict[basket].LineWidth > 0)
 						{
 						    // Line mode joins the previous bar's close to this bar's close, so the
-						    // first bar has nothing to connect to. The colour comes from the up
-						    // brush.
-						    if (barIndex != 0) 
+						    // first bar, or one whose previous bar has no entry, has nothing to
+						    // connect to. The colour comes from the up brush.
+						    if (barIndex != 0 && BasketsDict[basket].SjBarsDict.ContainsKey(barIndex - 1)) 
 							{
 								int prevX = chartControl.GetXByBarIndex(ChartBars, barIndex - 1);
 								drawLine(BasketsDict[basket].SjBarsDict[barIndex - 1].Close, BasketsDict[basket].SjBarsDict[barIndex].Close, BasketsDict[basket].UpCandleBrush, BasketsDict[basket].LineWidth, x, prevX, chartControl, chartScale);

@@ -216,9 +216,9 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
                 }
                 else
                 {
-                    // An unknown index name replaces the result with the full input list, dropping
+                    // An unknown index name returns the full input list at once, dropping
                     // members expanded so far; the unknown entry then goes on as a ticker.
-                    newTickers = tickers;
+                    return tickers;
                 }
             }
             return newTickers;
