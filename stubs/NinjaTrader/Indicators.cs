@@ -1,14 +1,11 @@
 // Stand-in for the NinjaTrader 8 platform (a host program that is not rebuilt here):
 // only the surface that the files under src/ call, with plain bodies.
-using System.Collections.Generic;
 using NinjaTrader.Gui.Chart;
 
 namespace NinjaTrader.NinjaScript.Indicators
 {
 	public partial class Indicator : NinjaScriptBase
 	{
-		private readonly List<Indicator> childIndicators = new List<Indicator>();
-
 		public bool IsOverlay { get; set; }
 		public bool DisplayInDataBox { get; set; }
 		public bool DrawOnPricePanel { get; set; }
@@ -42,10 +39,9 @@ namespace NinjaTrader.NinjaScript.Indicators
 		}
 
 		// Hands a child indicator made by generated code to the host, which runs its states
-		// along with its caller's; here it is only kept with its caller.
+		// along with its caller's; here it is only returned.
 		protected T AddChildIndicator<T>(T child) where T : Indicator
 		{
-			childIndicators.Add(child);
 			return child;
 		}
 	}
