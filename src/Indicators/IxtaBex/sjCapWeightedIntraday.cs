@@ -352,10 +352,9 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                     if (BasketsDict.TryGetValue(index, out Basket basket))
                     {   
                         basket.GuestIndy.CallOnBarUpdate();
-                        // This return leaves the whole method, not just this basket. Any remaining
-                        // baskets are skipped for this update.
+                        // A basket without a value for this bar is skipped; the other baskets go on.
                         if (!basket.GuestIndy.SjOpens.IsValidDataPoint(0)) //Necessary when using the new loadbalancing process.
-                            return;
+                            continue;
                         // SetLast ignores a zero close, so the label keeps the last non-zero
                         // value.
                         basket.SetLast(basket.GuestIndy.SjCloses[0]);
