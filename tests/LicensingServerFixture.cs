@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using Xunit;
 
 namespace Tests
 {
@@ -39,5 +40,12 @@ namespace Tests
 		{
 			server.Close();
 		}
+	}
+
+	// The add-on keeps static state, so every test class that reaches it shares one server and runs
+	// apart from the others.
+	[CollectionDefinition("Licensing server")]
+	public class LicensingServerCollection : ICollectionFixture<LicensingServerFixture>
+	{
 	}
 }

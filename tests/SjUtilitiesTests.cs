@@ -12,7 +12,8 @@ namespace Tests
 	// order of their names: MarketData... must be the first to read the market data after the
 	// download that sjFund makes when it is first touched, before Parsing... parses more.
 	[TestCaseOrderer("Tests.ByNameOrderer", "Tests")]
-	public class SjUtilitiesTests : IClassFixture<LicensingServerFixture>, IDisposable
+	[Collection("Licensing server")]
+	public class SjUtilitiesTests : IDisposable
 	{
 		private readonly LicensingServerFixture server;
 

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Media;
 using System.Windows.Threading;
@@ -129,7 +130,6 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 				RemoveDrawObject("license-errors");
 				
 				sjUtilities.LicenseCheckAsync(this.Name);
-				sessionIterator = new SessionIterator(Bars);
 				
 				List<string> addedSymbols = new List<string>();
 
@@ -155,9 +155,10 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 							foreach (var line in File.ReadAllLines(Globals.UserDataDir + "sj-symbols.txt"))
 							{
 								var pair = line.Split(new char[]{'='});
-								// Each line must be "FROM=TO". A repeated FROM throws, and only
-								// IOException is caught.
-								symbols.Add(pair[0], pair[1]);
+								// Each line is "FROM=TO". A line without '=', such as a blank one,
+								// is skipped, and a repeated FROM keeps its first mapping.
+								if(pair.Length > 1 && !symbols.ContainsKey(pair[0]))
+									symbols.Add(pair[0], pair[1]);
 							}
 							
 							symbolsRead = true;
@@ -189,17 +190,20 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 								{
 									// Each line is "TICKER,date time,multiplier"; a date that
 									// fails to parse is shown on the chart and that line is
-									// skipped.
+									// skipped. A line with fewer fields, such as a blank one, a
+									// bad multiplier or a repeated TICKER is skipped too.
 									var pair = line.Split(new char[]{','});
+									if(pair.Length < 3)
+										continue;
 									var success = DateTime.TryParse(pair[1], out DateTime result);
 									
 									if(!success)
 									{
 										AppErrors.Add($"IxtaBex Error: Symbol '{pair[0]}' has an invalid split date. Use this format: '08/31/2020 16:00'. Note the Military time and no AM or PM.");
 									}
-									else
+									else if(double.TryParse(pair[2], out double multiplier) && !SplitsDict.ContainsKey(pair[0]))
 									{
-										SplitsDict.Add(pair[0], new Split(result, Convert.ToDouble(pair[2])));
+										SplitsDict.Add(pair[0], new Split(result, multiplier));
 									}
 								}
 								splitsRead = true;
@@ -241,11 +245,11 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 						}
 						
 						var tempstring = item.Value.TickerList;
-						// Aliases from sj-symbols.txt are swapped in with plain string replacement
-						// over the whole list, before it is split.
+						// Aliases from sj-symbols.txt are swapped in over the whole list, before it
+						// is split, only where they stand as a whole ticker.
 						foreach(var line in symbols)
 						{
-							tempstring = tempstring.Replace(line.Key, line.Value);
+							tempstring = Regex.Replace(tempstring, @"(?<![\w.])" + Regex.Escape(line.Key) + @"(?![\w.])", match => line.Value);
 						}
 						
 						var commaSeparatedTickerList = tempstring.Split(new char[]{ ',' }, StringSplitOptions.RemoveEmptyEntries);
@@ -315,6 +319,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 			
 			else if (State == State.DataLoaded)
 			{	
+				sessionIterator = new SessionIterator(Bars);
 				foreach(KeyValuePair<int, Basket> item in BasketsDict)
 				{
 					if(item.Value.Show)
@@ -457,11 +462,12 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 					{
 						BasketsDict[basket].SetOpensToZero();
 					}
-					else
+					else if(BasketsDict[basket].SjSeries[1].Close != 0)
 					{
 						// Otherwise the new candle opens flat at the previous close, so bars join
 						// with no gap. IsFirstTick is cleared so the next tick extends it instead
-						// of resetting it.
+						// of resetting it. After a bar without a basket price the new candle
+						// waits for its first price.
 						BasketsDict[basket].SjSeries[0].Open = BasketsDict[basket].SjSeries[1].Close;
 						BasketsDict[basket].SjSeries[0].High = BasketsDict[basket].SjSeries[1].Close;
 						BasketsDict[basket].SjSeries[0].Low = BasketsDict[basket].SjSeries[1].Close;
@@ -551,11 +557,10 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 			
 			foreach(int labelBasket in LabelBaskets)
 			{
-				// The labels stop at the first basket with no candle at the right edge, so baskets
-				// after it get no label.
+				// A basket with no candle at the right edge gets no label; the others still do.
 				if(!BasketsDict[labelBasket].SjSeries.IsValidDataPointAt(ChartBars.ToIndex))
 				{
-					return;
+					continue;
 				}
 				
 				double close = BasketsDict[labelBasket].SjSeries.GetValueAt(ChartBars.ToIndex).Close;
@@ -699,6 +704,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 			goetryPath.AddLine(new SharpDX.Vector2(E.X, E.Y));
 			goetryPath.EndFigure(SharpDX.Direct2D1.FigureEnd.Closed);
 			goetryPath.Close();
+			goetryPath.Dispose();
 			
 			RenderTarget.FillGeometry(myPathGeometry, backBrushDx);
 			myPathGeometry.Dispose();
@@ -717,7 +723,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 			using (var factory = new SharpDX.DirectWrite.Factory())
 			using (var textFormat = new SharpDX.DirectWrite.TextFormat(factory, "arial", (float)properties.LabelFont.Size))
 			{
-				RenderTarget.DrawText(labelText, textFormat, new SharpDX.RectangleF( C.X, C.Y + 2, A.X - E.X, A.Y - B.Y), textBrushDx);
+				RenderTarget.DrawText(labelText, textFormat, new SharpDX.RectangleF( C.X, E.Y + 2, A.X - E.X, B.Y - A.Y), textBrushDx);
 				textBrushDx.Dispose();
 			}
         }

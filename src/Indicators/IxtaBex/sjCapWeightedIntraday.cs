@@ -9,6 +9,7 @@ using System.IO;
 using System.Dynamic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows;
 using System.Windows.Media;
@@ -93,9 +94,6 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                 InfoBoxBaskets.Clear(); //Clear because when properties change, this state change occurs
                 RemoveDrawObject("app-errors");
                 RemoveDrawObject("license-errors");
-                // The session iterator is bound to the primary bars. OnMarketData uses it to drop
-                // ticks outside the trading session.
-                sessionIterator = new SessionIterator(Bars);
                 List<string> tryAddsOccurred = new List<string>();
                 Dictionary<string, string> symbolMappersDict = new Dictionary<string, string>();
                 bool mapperFileDeleteComplete = false;            
@@ -112,11 +110,10 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                     {
                         foreach (string keys in File.ReadAllLines(NinjaTrader.Core.Globals.UserDataDir + "sj-symbols.txt", System.Text.Encoding.UTF8))
                         {
-                            // Each line is taken as "from=to". A duplicate key makes
-                            // Dictionary.Add throw ArgumentException, and a line without '=' makes
-                            // keyValue[1] throw IndexOutOfRangeException. Neither is an
-                            // IOException, so neither is caught by the retry loop.
+                            // Each line is taken as "from=to". A line without '=', such as a
+                            // blank one, is skipped, and a repeated key keeps its first mapping.
                             string[] keyValue = keys.Split('=');
+                            if (keyValue.Length > 1 && !symbolMappersDict.ContainsKey(keyValue[0]))
                                 symbolMappersDict.Add(keyValue[0], keyValue[1]);
                         }
                         mapperFileDeleteComplete = true;
@@ -135,11 +132,10 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                         //Replace stock symbol with mapping symbol if there is corresponding mapping symbol
                         foreach (KeyValuePair<string, string> pair1 in symbolMappersDict)
                         {
-                            // This is a plain substring replacement over the whole raw list,
-                            // applied in dictionary order. A key that appears inside a longer
-                            // symbol is also replaced, and an earlier mapping's output can be
-                            // rewritten by a later key.
-                            tL = tL.Replace(pair1.Key, pair1.Value);
+                            // A key is replaced only where it stands as a whole symbol, not inside
+                            // a longer one, in dictionary order, so an earlier mapping's output
+                            // can be rewritten by a later key.
+                            tL = Regex.Replace(tL, @"(?<![\w.])" + Regex.Escape(pair1.Key) + @"(?![\w.])", match => pair1.Value);
                         }
 
                         // PreProcessTickers first strips spaces and turns commas inside
@@ -248,6 +244,9 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
             }
             else if (State == State.DataLoaded)
             {
+                // The session iterator is bound to the primary bars, which are loaded by now.
+                // OnMarketData uses it to drop ticks outside the trading session.
+                sessionIterator = new SessionIterator(Bars);
                 if (ChartControl != null)
                     axisColor = ChartControl.Properties.AxisPen.Brush;
                 // Without tick replay on the primary series, history would have no tick-level data
@@ -277,6 +276,11 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                         } else if (ImpactMode)
                         {
                             ImpactMode = false;
+                            // The baskets' indexes were created with Impact Mode on, so they are
+                            // turned off too.
+                            foreach (Basket b in BasketsDict.Values)
+                                if (b.Show)
+                                    b.GuestIndy.ImpactMode = false;
                             Log("IxtaBex Error: ImpactMode does not work when there are shorts or a major index in a basket. ImpactMode has been turned off.", LogLevel.Error);
                         }
                     }
@@ -569,6 +573,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
             sink.AddLine(new SharpDX.Vector2(p5.X, p5.Y));
             sink.EndFigure(SharpDX.Direct2D1.FigureEnd.Closed);
             sink.Close();
+            sink.Dispose();
             RenderTarget.FillGeometry(pentagon, backDx);
             pentagon.Dispose();
             backDx.Dispose();
@@ -588,7 +593,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
             {
                 // Create a format object for the label
                 SharpDX.DirectWrite.TextFormat textFormat = new SharpDX.DirectWrite.TextFormat(fontFactory, "arial", props.LabelFont.Size);
-                RenderTarget.DrawText(labelText, textFormat, new SharpDX.RectangleF(p3.X, p3.Y + 2, p1.X - p5.X, p1.Y - p2.Y), textDx);
+                RenderTarget.DrawText(labelText, textFormat, new SharpDX.RectangleF(p3.X, p5.Y + 2, p1.X - p5.X, p2.Y - p1.Y), textDx);
 
                 textDx.Dispose();
                 textFormat.Dispose();
@@ -788,7 +793,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                             else if (ic[0] != '-' && negative != false)
                                 processedTickers.Add("-" + ic);
                             else if (ic[0] == '-' && negative == false)
-                                processedTickers.Add("-" + ic);
+                                processedTickers.Add(ic);
                             else if (ic[0] != '-' && negative == false)
                                 processedTickers.Add(ic);
                     }

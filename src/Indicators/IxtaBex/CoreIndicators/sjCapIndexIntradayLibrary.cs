@@ -22,6 +22,7 @@ using NinjaTrader.NinjaScript.Indicators;
 using System.Windows.Media;
 using System.IO;
 using System.Threading;
+using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 #endregion
 
@@ -206,7 +207,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
                         }
                         else if (indexSymbol[0] == '-' && tickerIsShort == false)
                         {
-                            newTickers.Add("-" + indexSymbol);
+                            newTickers.Add(indexSymbol);
                         }
                         else if (indexSymbol[0] != '-' && tickerIsShort == false)
                         {
@@ -308,8 +309,6 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
                 AppErrors.Clear();
                 sjUtilities.LicenseCheckAsync(Name);
 
-                sessionIterator = new NinjaTrader.Data.SessionIterator(Bars);
-
                 if (TickerList == "")
                     AppErrors.Add("IxtaBex Error: Please enter some symbols into the preferences.");
 
@@ -332,9 +331,10 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
                         foreach (string symbolData in updatedSymbolsData)
                         {
                             string[] splitData = symbolData.Split('=');
-                            // Each line must hold "old=new"; a line without '=' throws outside the
-                            // IOException handler, and a repeated key throws on Add.
-                            updatedSymbols.Add(splitData[0], splitData[1]);
+                            // Each line holds "old=new"; a line without '=', such as a blank one, is
+                            // skipped, and a repeated key keeps its first mapping.
+                            if (splitData.Length > 1 && !updatedSymbols.ContainsKey(splitData[0]))
+                                updatedSymbols.Add(splitData[0], splitData[1]);
                         }
                         fileReadIsSuccessful = true;
                     }
@@ -346,9 +346,9 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
                 }
                 foreach (KeyValuePair<string, string> updatedSymbol in updatedSymbols)
                 {
-                    // Renames are plain substring replacements over the whole ticker list, so a
-                    // key can also match inside a longer ticker.
-                    TickerList = TickerList.Replace(updatedSymbol.Key, updatedSymbol.Value);
+                    // Renames replace a key only where it stands as a whole ticker, not inside a
+                    // longer one.
+                    TickerList = Regex.Replace(TickerList, @"(?<![\w.])" + Regex.Escape(updatedSymbol.Key) + @"(?![\w.])", match => updatedSymbol.Value);
                 }
 
                 // Updates splits
@@ -365,19 +365,23 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
                         string[] updatedSplitsData = File.ReadAllLines(Globals.UserDataDir + "sj-splits.txt");
                         foreach (string splitData in updatedSplitsData)
                         {
-                            // Each split line is "ticker,date,multiplier". A bad date adds an
-                            // error and skips the line; a bad multiplier throws.
+                            // Each split line is "ticker,date,multiplier". A line with fewer fields,
+                            // such as a blank one, or a bad multiplier is skipped; a bad date adds
+                            // an error and skips the line.
                             var splitSplit = splitData.Split(',');
+                            if (splitSplit.Length < 3)
+                                continue;
 
                             // datetime splitDate, double splitMultiplier
                             DateTime jawn;
+                            double multiplier;
                             if (!DateTime.TryParse(splitSplit[1], out jawn))
                             {
                                 AppErrors.Add("IxtaBex Error: Symbol '" + splitSplit[0] + "' has an invalid split date. Use this format: '08/31/2020 16:00'. Note the Military time and no AM or PM.");
                             }
-                            else
+                            else if (double.TryParse(splitSplit[2], out multiplier))
                             {
-                                SplitsDict.TryAdd(splitSplit[0], new Split(jawn, Convert.ToDouble(splitSplit[2])));
+                                SplitsDict.TryAdd(splitSplit[0], new Split(jawn, multiplier));
                             }
                         }
                         fileReadIsSuccessful2 = true;
@@ -434,6 +438,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
             }
             else if (State == State.DataLoaded)
             {
+                sessionIterator = new NinjaTrader.Data.SessionIterator(Bars);
                 // Impact mode is turned off for shorts, SPY/QQQ entries or more than one leg.
                 if ((HasShorts || ContainsMajorIndex || LegCount > 1) && impactMode)
                 {
@@ -493,10 +498,11 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
                 // If this is a new bar that is also at the beginning of a session...
                 if (Bars.IsFirstBarOfSession)
                     SetOpensToZero();
-                else
+                else if (SjCloses.IsValidDataPoint(1))
                 {
                     // A new bar mid-session opens flat at the previous close, so it shows a value
-                    // even before the next full update.
+                    // even before the next full update; after a bar without one it waits for the
+                    // first full update.
                     SjOpens[0] = SjCloses[1];
                     SjHighs[0] = SjCloses[1];
                     SjLows[0] = SjCloses[1];
