@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using NinjaTrader.Cbi;
 using NinjaTrader.Data;
@@ -104,7 +105,6 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                 RemoveDrawObject("app-errors");
                 RemoveDrawObject("license-errors");
                 sjUtilities.LicenseCheckAsync(Name);
-                sessionIterator = new SessionIterator(Bars);
                 var sjDataSeriesList = new List<string>();
                 double maxMarketCap = 0;
 
@@ -126,14 +126,13 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                         foreach (string line in File.ReadAllLines(Globals.UserDataDir + "sj-symbols.txt"))
                         {
                             var lineParts = line.Split('=');
-                            // Each line must read KEY=VALUE. A line without '=' throws
-                            // IndexOutOfRange, which the IOException handler does not catch. A
-                            // duplicate key throws from Add.
-                            symbolAliases.Add(lineParts[0], lineParts[1]);
+                            // Each line reads KEY=VALUE. A line without '=', such as a blank one,
+                            // is skipped, and a repeated key keeps its first alias.
+                            if (lineParts.Length > 1 && !symbolAliases.ContainsKey(lineParts[0]))
+                                symbolAliases.Add(lineParts[0], lineParts[1]);
                         }
                         // This flag ends the loop after one successful read. Without it the file
-                        // would be read again until the 400 ms window closed, and the duplicate
-                        // adds would throw.
+                        // would be read again until the 400 ms window closed.
                         symbolReadLock = true;
                     }
                     catch (IOException e)
@@ -158,7 +157,12 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                         {
                             var lineParts = line.Split(',');
                             // Split format: AAPL,08/31/2020 16:00,4 
+                            // A line with fewer fields, such as a blank one, a bad multiplier or a
+                            // repeated ticker is skipped.
+                            if (lineParts.Length < 3)
+                                continue;
                             DateTime splitDateTimeOut;
+                            double splitMultiplier;
                             // DateTime.TryParse uses the current culture, so the date format the
                             // error text asks for only parses where that culture accepts it.
                             bool isSplitDateFormat = DateTime.TryParse(lineParts[1], out splitDateTimeOut);
@@ -167,9 +171,9 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                             {
                                 AppErrors.Add("IxtaBex Error: Symbol '" + lineParts[0] + "' has an invalid split date. Use this format: '08/31/2020 16:00'. Note the Military time and no AM or PM.");
                             }
-                            else
+                            else if (double.TryParse(lineParts[2], out splitMultiplier) && !SplitsDict.ContainsKey(lineParts[0]))
                             {
-                                SplitsDict.Add(lineParts[0], new Split(splitDateTimeOut, Convert.ToDouble(lineParts[2])));
+                                SplitsDict.Add(lineParts[0], new Split(splitDateTimeOut, splitMultiplier));
                             }
                         }
                         // This flag ends the loop after one successful read, for the same reason
@@ -216,10 +220,9 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 
                         foreach (var item in symbolAliases)
                         {
-                            // Aliases are plain substring replacements over the whole ticker text,
-                            // applied in dictionary order. A key that is part of a longer ticker
-                            // also rewrites that ticker.
-                            symbolsWithSwitchesApplied = symbolsWithSwitchesApplied.Replace(item.Key, item.Value);
+                            // Aliases replace a key over the whole ticker text, applied in
+                            // dictionary order, only where it stands as a whole ticker.
+                            symbolsWithSwitchesApplied = Regex.Replace(symbolsWithSwitchesApplied, @"(?<![\w.])" + Regex.Escape(item.Key) + @"(?![\w.])", match => item.Value);
                         }
 
                         string[] arrElement = symbolsWithSwitchesApplied.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
@@ -508,6 +511,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
             }
             else if (State == State.DataLoaded)
             {
+                sessionIterator = new SessionIterator(Bars);
 
                 // The timer is created once, and only when a chart exists. It is built on the
                 // chart's dispatcher because DispatcherTimer fires on the thread that created it.
@@ -2644,6 +2648,7 @@ int barWidth, int x, ChartControl chartControl, ChartScale chartScale)
             geometryBorderSink.AddLine(new SharpDX.Vector2(pt5.X, pt5.Y));
             geometryBorderSink.EndFigure(FigureEnd.Closed);
             geometryBorderSink.Close();
+            geometryBorderSink.Dispose();
             RenderTarget.FillGeometry(pathGeometry1, backDxBrush);
             pathGeometry1.Dispose();
             backDxBrush.Dispose();
@@ -2662,9 +2667,11 @@ int barWidth, int x, ChartControl chartControl, ChartScale chartScale)
             TextFormat labelTextFormat = new TextFormat(fontFactory, "arial", (float)ccp.LabelFont.Size);
 
             // Font offset by 2
-            RenderTarget.DrawText(labelText, labelTextFormat, new SharpDX.RectangleF(pt3.X, pt3.Y + 2, pt1.X - pt5.X, pt1.Y - pt2.Y), textDxBrush);
+            RenderTarget.DrawText(labelText, labelTextFormat, new SharpDX.RectangleF(pt3.X, pt5.Y + 2, pt1.X - pt5.X, pt2.Y - pt1.Y), textDxBrush);
 
             textDxBrush.Dispose();
+            labelTextFormat.Dispose();
+            fontFactory.Dispose();
         }
 
         private void drawInfoBox(string headingText, Dictionary<string, double> weights, System.Windows.Media.Brush backBrush, System.Windows.Media.Brush borderBrush,
@@ -2749,6 +2756,10 @@ int barWidth, int x, ChartControl chartControl, ChartScale chartScale)
             }
 
             textDxBrush.Dispose();
+            infoBoxTextFormat.Dispose();
+            infoBoxTextFormat2.Dispose();
+            infoBoxTextFormatBold.Dispose();
+            infoBoxFontFactory.Dispose();
         }
 
         private void drawImpactModeText(bool impactMode, System.Windows.Media.Brush textBrush, float height, int infoBoxFontSize, int yAdjustment, int widthAdjustment, ChartControl chartControl, ChartScale chartScale)
@@ -2778,6 +2789,9 @@ int barWidth, int x, ChartControl chartControl, ChartScale chartScale)
             //Header Row
             RenderTarget.DrawText("Impact Mode: " + modeDisplay, infoBoxTextFormatBold, new SharpDX.RectangleF(rect.X, rect.Y += 4, rect.Width, infoBoxFontSize), textDxBrush);
             textDxBrush.Dispose();
+            infoBoxTextFormat.Dispose();
+            infoBoxTextFormatBold.Dispose();
+            infoBoxFontFactory.Dispose();
         }
 
         private void drawProfilePricess(Dictionary<double, double> prices, double high, double low, double pocVal, double pocVol, System.Windows.Media.Brush profileBrush, System.Windows.Media.Brush borderBrush,

@@ -16,6 +16,7 @@ using System.Threading;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using NinjaTrader.NinjaScript.AddOns;
 using SharpDX;
 #endregion
@@ -1357,9 +1358,6 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 				//Initialize list of added datafeeds to avoid re-adding and to check later if index symbol is already part of a basket
 				var indexSeriesList = new List<string>();
 
-				// Created from the primary Bars.
-				sessionIterator = new NinjaTrader.Data.SessionIterator(Bars);
-
 				var SymbolsDict = new Dictionary<string, string>();
 
 				bool symbolStreamDone = false;
@@ -1375,12 +1373,12 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 						{
 							foreach (var line in File.ReadAllLines(Globals.UserDataDir + "sj-symbols.txt"))
 							{
-								// Each line is "from=to". A duplicate "from" or a line without "="
-								// throws from Add or the index, and that is not an IOException, so
-								// the retry loop does not catch it.
+								// Each line is "from=to". A line without "=", such as a blank one,
+								// is skipped, and a repeated "from" keeps its first mapping.
 								var symbol = line.Split('=');
 								
-								SymbolsDict.Add(symbol[0], symbol[1]);
+								if(symbol.Length > 1 && !SymbolsDict.ContainsKey(symbol[0]))
+									SymbolsDict.Add(symbol[0], symbol[1]);
 							}
 							symbolStreamDone = true;
 							break;
@@ -1407,8 +1405,13 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 							{
 								// Each line is "symbol,date,multiplier". A line whose date does
 								// not parse is reported and skipped; the other lines still load.
+								// A line with fewer fields, such as a blank one, a bad multiplier
+								// or a repeated symbol is skipped.
 								var split = line.Split(',');
+								if(split.Length < 3)
+									continue;
 								DateTime outDate;
+								double multiplier;
 								bool success = DateTime.TryParse(split[1], out outDate);
 								if(!success)
 								{
@@ -1416,7 +1419,8 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 									continue;
 								}
 								// The multiplier is parsed with the current culture.
-								SplitsDict.Add(split[0], new Split(outDate, Convert.ToDouble(split[2])));
+								if(double.TryParse(split[2], out multiplier) && !SplitsDict.ContainsKey(split[0]))
+									SplitsDict.Add(split[0], new Split(outDate, multiplier));
 							}
 							splitsStreamDone = true;
 							break;
@@ -1454,10 +1458,9 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 						var tempTickerList = basket.Value.TickerList; 
 						foreach (var dict in SymbolsDict)
 						{
-							// Substitutions are plain substring replacements on the raw list,
-							// applied in dictionary order. A key that appears inside a longer
-							// ticker changes that ticker too.
-							tempTickerList = tempTickerList.Replace(dict.Key, dict.Value);
+							// Substitutions replace a key on the raw list, applied in dictionary
+							// order, only where it stands as a whole ticker.
+							tempTickerList = Regex.Replace(tempTickerList, @"(?<![\w.])" + Regex.Escape(dict.Key) + @"(?![\w.])", match => dict.Value);
 						}
 						string[] tickerList = tempTickerList.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
@@ -1629,6 +1632,8 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
             }
 			else if (State == State.DataLoaded)
 			{
+				// Created from the primary Bars, which are loaded by now.
+				sessionIterator = new NinjaTrader.Data.SessionIterator(Bars);
 				if (ChartControl != null) 
 				{
 					// Read only when a chart exists, since the indicator can load without one.
@@ -1954,6 +1959,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 
 				sink.EndFigure(SharpDX.Direct2D1.FigureEnd.Closed);
 				sink.Close();
+				sink.Dispose();
 
 				RenderTarget.FillGeometry(geometry, bgdBrushDx);
 				geometry.Dispose();
@@ -1972,8 +1978,10 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 				var factory = new SharpDX.DirectWrite.Factory();
 				var textFormat = new SharpDX.DirectWrite.TextFormat(factory, "arial", (float)p.LabelFont.Size);
 				// The text rectangle starts at the label's left body edge, just inside the top.
-				RenderTarget.DrawText(labelText, textFormat, new SharpDX.RectangleF(p3.X, p3.Y+2, p1.X - p5.X, p1.Y - p2.Y), textBrushDX);
+				RenderTarget.DrawText(labelText, textFormat, new SharpDX.RectangleF(p3.X, p5.Y+2, p1.X - p5.X, p2.Y - p1.Y), textBrushDX);
 				textBrushDX.Dispose();
+				textFormat.Dispose();
+				factory.Dispose();
 		    }
 
 		    private void drawInfoBox(string headingText, Dictionary<string, double> weights, Brush backBrush, Brush borderBrush, Brush textBrush, int borderWidth, float opacity, int yAdjustment, int widthAdjustment, int infoBoxFontSize, float height, double relIndexWeight, ChartControl chartControl, ChartScale chartScale)
@@ -2038,6 +2046,10 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 					RenderTarget.DrawText(Math.Round(relIndexWeight, 2).ToString("0.00")  + "%", textFormat, new SharpDX.RectangleF(r.X, r.Y, (r.Width/2), infoBoxFontSize), textBrushDX);
 				}	
 				textBrushDX.Dispose();
+				textFormat.Dispose();
+				textFormat2.Dispose();
+				textFormat3.Dispose();
+				factory.Dispose();
 			}
 
 		    private void drawProfilePricess(Dictionary<double, double> prices, double high, double low, double pocVal, double pocVol, Brush profileBrush, Brush borderBrush, Brush profilePocBrush, int borderWidth, float opacity, int x, ChartControl chartControl, ChartScale chartScale)
