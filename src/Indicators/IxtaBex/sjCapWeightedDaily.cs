@@ -2794,7 +2794,7 @@ int barWidth, int x, ChartControl chartControl, ChartScale chartScale)
             infoBoxFontFactory.Dispose();
         }
 
-        private void drawProfilePricess(Dictionary<double, double> prices, double high, double low, double pocVal, double pocVol, System.Windows.Media.Brush profileBrush, System.Windows.Media.Brush borderBrush,
+        private void drawProfilePrices(Dictionary<double, double> prices, double high, double low, double pocVal, double pocVol, System.Windows.Media.Brush profileBrush, System.Windows.Media.Brush borderBrush,
             System.Windows.Media.Brush profilePocBrush, int borderWidth, float opacity, int x, ChartControl chartControl, ChartScale chartScale)
         {
             var borderDxBrush = borderBrush.ToDxBrush(RenderTarget);

@@ -708,7 +708,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
         /// opacity are scaled by its share of pocVol, and the level that equals pocVol gets the POC
         /// brush.
         /// </summary>
-        private void drawProfilePricess(Dictionary<double, double> prices, double high, double low, double pocVal, double pocVol, Brush profileBrush, Brush borderBrush, Brush profilePocBrush, int borderWidth, float opacity, int x, ChartControl chartControl, ChartScale chartScale)
+        private void drawProfilePrices(Dictionary<double, double> prices, double high, double low, double pocVal, double pocVol, Brush profileBrush, Brush borderBrush, Brush profilePocBrush, int borderWidth, float opacity, int x, ChartControl chartControl, ChartScale chartScale)
         {
             SharpDX.Direct2D1.Brush borderDx = borderBrush.ToDxBrush(RenderTarget);
             SharpDX.Direct2D1.Brush profileDx = profileBrush.ToDxBrush(RenderTarget);
@@ -818,20 +818,20 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
         private string PreProcessTickers(string tickerList)
         {
             string result = "";
-            bool thereIsLeftBraket = false;
+            bool insideParens = false;
             for (int i = 0; i < tickerList.Length; i++)
             {
                 if (tickerList[i] != ' ')
                 {
                     if (tickerList[i] == '(')
                     {
-                        thereIsLeftBraket = true;
+                        insideParens = true;
                     }
                     if (tickerList[i] == ')')
                     {
-                        thereIsLeftBraket = false;
+                        insideParens = false;
                     }
-                    if (tickerList[i] == ',' && thereIsLeftBraket == true)
+                    if (tickerList[i] == ',' && insideParens == true)
                     {
                         result = result + '^';
                     }

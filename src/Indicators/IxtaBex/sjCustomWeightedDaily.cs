@@ -2004,9 +2004,9 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 				bgdBrushDX.Dispose();
 
 				//Draws the border
-				SharpDX.Direct2D1.Brush boderBrushDX = borderBrush.ToDxBrush(RenderTarget);
-				RenderTarget.DrawRectangle(r, boderBrushDX, borderWidth);
-				boderBrushDX.Dispose();
+				SharpDX.Direct2D1.Brush borderBrushDX = borderBrush.ToDxBrush(RenderTarget);
+				RenderTarget.DrawRectangle(r, borderBrushDX, borderWidth);
+				borderBrushDX.Dispose();
 
 				//Writes the box text 
 				SharpDX.Direct2D1.Brush textBrushDX = textBrush.ToDxBrush(RenderTarget);
@@ -2052,7 +2052,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 				factory.Dispose();
 			}
 
-		    private void drawProfilePricess(Dictionary<double, double> prices, double high, double low, double pocVal, double pocVol, Brush profileBrush, Brush borderBrush, Brush profilePocBrush, int borderWidth, float opacity, int x, ChartControl chartControl, ChartScale chartScale)
+		    private void drawProfilePrices(Dictionary<double, double> prices, double high, double low, double pocVal, double pocVol, Brush profileBrush, Brush borderBrush, Brush profilePocBrush, int borderWidth, float opacity, int x, ChartControl chartControl, ChartScale chartScale)
 		    {
 				SharpDX.Direct2D1.Brush borderBrushDX = borderBrush.ToDxBrush(RenderTarget);
 				SharpDX.Direct2D1.Brush profileBrushDX = profileBrush.ToDxBrush(RenderTarget);

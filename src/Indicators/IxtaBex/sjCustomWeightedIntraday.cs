@@ -696,15 +696,15 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 			var backBrushDx = backBrush.ToDxBrush(RenderTarget);
 						
 			var myPathGeometry = new SharpDX.Direct2D1.PathGeometry(Core.Globals.D2DFactory);
-			var goetryPath = myPathGeometry.Open();
-			goetryPath.BeginFigure(A, SharpDX.Direct2D1.FigureBegin.Filled);
-			goetryPath.AddLine(new SharpDX.Vector2(B.X, B.Y));
-			goetryPath.AddLine(new SharpDX.Vector2(C.X, B.Y));
-			goetryPath.AddLine(new SharpDX.Vector2(D.X, D.Y));
-			goetryPath.AddLine(new SharpDX.Vector2(E.X, E.Y));
-			goetryPath.EndFigure(SharpDX.Direct2D1.FigureEnd.Closed);
-			goetryPath.Close();
-			goetryPath.Dispose();
+			var sink = myPathGeometry.Open();
+			sink.BeginFigure(A, SharpDX.Direct2D1.FigureBegin.Filled);
+			sink.AddLine(new SharpDX.Vector2(B.X, B.Y));
+			sink.AddLine(new SharpDX.Vector2(C.X, B.Y));
+			sink.AddLine(new SharpDX.Vector2(D.X, D.Y));
+			sink.AddLine(new SharpDX.Vector2(E.X, E.Y));
+			sink.EndFigure(SharpDX.Direct2D1.FigureEnd.Closed);
+			sink.Close();
+			sink.Dispose();
 			
 			RenderTarget.FillGeometry(myPathGeometry, backBrushDx);
 			myPathGeometry.Dispose();
@@ -803,7 +803,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
             }
         }
 		
-		private void drawProfilePricess(Dictionary<double, double> prices, double high, double low, double pocVal, double pocVol,
+		private void drawProfilePrices(Dictionary<double, double> prices, double high, double low, double pocVal, double pocVol,
 			Brush profileBrush, Brush borderBrush, Brush profilePocBrush, int borderWidth, float opacity, int x,
 			ChartControl chartControl, ChartScale chartScale)
 		{
