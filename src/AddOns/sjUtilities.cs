@@ -177,10 +177,10 @@ namespace NinjaTrader.NinjaScript.AddOns
 			public static Dictionary<string, string> InitializeIndexes(string fileContent)
 			{
 				var dict = new Dictionary<string, string>();
-				foreach (var line2 in fileContent.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+				foreach (var rawLine in fileContent.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
 				{
 					// Removes the carriage return left by splitting Windows line endings on '\n'.
-					var line = line2.TrimEnd('\r', '\n');
+					var line = rawLine.TrimEnd('\r', '\n');
 					var values = line.Split('=');
 					dict.Add(values[0], values[1]);
 				}

@@ -405,21 +405,21 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                 // The list of added series is cleared once all AddDataSeries calls are done. It is
                 // only needed to avoid duplicates during Configure.
                 sjDataSeriesList.Clear();
-                Symbol s3;
+                Symbol symbol;
 
                 // Index is active
                 if (index.Active)
                 {
                     foreach (var item in index.Symbols)
                     {
-                        s3 = item.Value;
+                        symbol = item.Value;
                         // Index weights are each cap divided by the index total, with the sign
                         // applied. Multiplier is the weight times 100, so the index sum becomes a
                         // weighted percent change. Example: caps 300 and 100 give weights 0.75 and
                         // 0.25.
-                        s3.Weight = s3.MarketCap / index.TotalCap * s3.Direction;
-                        index.WeightsDict.Add(item.Key, s3.Weight);
-                        s3.Multiplier = s3.Weight * 100;
+                        symbol.Weight = symbol.MarketCap / index.TotalCap * symbol.Direction;
+                        index.WeightsDict.Add(item.Key, symbol.Weight);
+                        symbol.Multiplier = symbol.Weight * 100;
                         // The zero line is drawn only when a comparison index exists, because
                         // relative values then oscillate around zero.
                         drawZeroLine = true;
@@ -433,12 +433,12 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                     {
                         foreach (var symbolItem in basketItem.Value.Symbols)
                         {
-                            s3 = symbolItem.Value;
+                            symbol = symbolItem.Value;
                             // Weights are computed for every basket, shown or not. A hidden basket
                             // with no symbols leaves its loop empty and divides nothing.
-                            s3.Weight = s3.MarketCap / basketItem.Value.TotalCap * s3.Direction;
-                            basketItem.Value.WeightsDict.Add(symbolItem.Key, s3.Weight);
-                            s3.Multiplier = s3.Weight * 100;
+                            symbol.Weight = symbol.MarketCap / basketItem.Value.TotalCap * symbol.Direction;
+                            basketItem.Value.WeightsDict.Add(symbolItem.Key, symbol.Weight);
+                            symbol.Multiplier = symbol.Weight * 100;
                         }
                     }
                 }
@@ -450,14 +450,14 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                     {
                         foreach (var symbolItem in basketItem.Value.Symbols)
                         {
-                            s3 = symbolItem.Value;
-                            s3.Weight = s3.MarketCap / basketItem.Value.TotalCap * s3.Direction;
-                            basketItem.Value.WeightsDict.Add(symbolItem.Key, s3.Weight);
+                            symbol = symbolItem.Value;
+                            symbol.Weight = symbol.MarketCap / basketItem.Value.TotalCap * symbol.Direction;
+                            basketItem.Value.WeightsDict.Add(symbolItem.Key, symbol.Weight);
                             // In impact mode the multiplier uses the cap relative to the largest
                             // basket rather than within its own basket. A large stock therefore
                             // moves its line more than a same-percent move in a small basket.
                             // Example: cap 50 with maxMarketCap 200 gives 25.
-                            s3.Multiplier = s3.MarketCap / maxMarketCap * 100 * s3.Direction;
+                            symbol.Multiplier = symbol.MarketCap / maxMarketCap * 100 * symbol.Direction;
                         }
                     }
                 }
@@ -469,10 +469,10 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                     {
                         foreach (var symbolItem in basketItem.Value.Symbols)
                         {
-                            s3 = symbolItem.Value;
-                            s3.Weight = s3.MarketCap / basketItem.Value.TotalCap * s3.Direction;
-                            basketItem.Value.WeightsDict.Add(symbolItem.Key, s3.Weight);
-                            s3.Multiplier = s3.Weight * 100;
+                            symbol = symbolItem.Value;
+                            symbol.Weight = symbol.MarketCap / basketItem.Value.TotalCap * symbol.Direction;
+                            basketItem.Value.WeightsDict.Add(symbolItem.Key, symbol.Weight);
+                            symbol.Multiplier = symbol.Weight * 100;
                         }
                     }
                 }
@@ -485,12 +485,12 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                         bool basketHasShorts = false;
                         foreach (var symbolItem in basketItem.Value.Symbols)
                         {
-                            s3 = symbolItem.Value;
-                            s3.Weight = s3.MarketCap / basketItem.Value.TotalCap * s3.Direction;
-                            basketItem.Value.WeightsDict.Add(symbolItem.Key, s3.Weight);
-                            s3.Multiplier = s3.Weight * 100;
+                            symbol = symbolItem.Value;
+                            symbol.Weight = symbol.MarketCap / basketItem.Value.TotalCap * symbol.Direction;
+                            basketItem.Value.WeightsDict.Add(symbolItem.Key, symbol.Weight);
+                            symbol.Multiplier = symbol.Weight * 100;
 
-                            if (s3.Direction == -1)
+                            if (symbol.Direction == -1)
                             {
                                 basketHasShorts = true;
                             }
@@ -720,38 +720,38 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                 }
             }
 
-            // Apply the starting adjustment, in the context of our y variable
-            int x = 20;
+            // Apply the starting adjustment
+            int yAdjustment = 20;
             // The starting offset is one font line plus padding. It is also added to every box
             // height below.
-            int y = InfoBoxFontSize + 8;
+            int headingOffset = InfoBoxFontSize + 8;
 
-            // The variable x is passed as the vertical offset. The impact mode line sits at the
-            // top, and each info box is stacked below the previous one.
-            drawImpactModeText(ImpactMode, axisColor, InfoBoxFontSize + 2, InfoBoxFontSize, x, InfoBoxWidthAdjustment, chartControl, chartScale);
-            x = x + InfoBoxFontSize + 12;
+            // The impact mode line sits at the top, and each info box is stacked below the previous
+            // one.
+            drawImpactModeText(ImpactMode, axisColor, InfoBoxFontSize + 2, InfoBoxFontSize, yAdjustment, InfoBoxWidthAdjustment, chartControl, chartScale);
+            yAdjustment = yAdjustment + InfoBoxFontSize + 12;
 
             int boxHeight;
             foreach (int i in InfoBoxBaskets)
             {
-                // Box height is the number of rows times the line height, plus padding and the y
+                // Box height is the number of rows times the line height, plus padding and the heading
                 // offset. Example: 3 weights, 2 extra rows, font 12 gives (5 * 14) + 5 + 20 = 95.
-                boxHeight = ((BasketsDict[i].WeightsDict.Count + BasketsDict[i].AdditionalInfoBoxRows) * (InfoBoxFontSize + 2)) + 5 + y;
+                boxHeight = ((BasketsDict[i].WeightsDict.Count + BasketsDict[i].AdditionalInfoBoxRows) * (InfoBoxFontSize + 2)) + 5 + headingOffset;
 
                 drawInfoBox(BasketsDict[i].Name, BasketsDict[i].WeightsDict, BasketsDict[i].UpCandleBrush, System.Windows.Media.Brushes.Black,
-                    BasketsDict[i].LabelTextBrush, 1, 1, x, InfoBoxWidthAdjustment, InfoBoxFontSize, boxHeight, BasketsDict[i].RelSizeSpx, BasketsDict[i].RelSizeNdx, BasketsDict[i].RelSizeIndex, chartControl, chartScale);
+                    BasketsDict[i].LabelTextBrush, 1, 1, yAdjustment, InfoBoxWidthAdjustment, InfoBoxFontSize, boxHeight, BasketsDict[i].RelSizeSpx, BasketsDict[i].RelSizeNdx, BasketsDict[i].RelSizeIndex, chartControl, chartScale);
 
-                x = x + boxHeight + 3;
+                yAdjustment = yAdjustment + boxHeight + 3;
             }
 
-            int boxHeight2;
+            int indexBoxHeight;
             if (index.DrawInfoBox)
             {
                 // Draw a modified InfoBox for the Index
-                boxHeight2 = ((index.WeightsDict.Count + index.AdditionalInfoBoxRows) * (InfoBoxFontSize + 2)) + 5 + y;
+                indexBoxHeight = ((index.WeightsDict.Count + index.AdditionalInfoBoxRows) * (InfoBoxFontSize + 2)) + 5 + headingOffset;
 
                 drawInfoBox(index.Name, index.WeightsDict, System.Windows.Media.Brushes.White, System.Windows.Media.Brushes.Black,
-                    System.Windows.Media.Brushes.Black, 1, 1, x, InfoBoxWidthAdjustment, InfoBoxFontSize, boxHeight2, index.RelSizeSpx, index.RelSizeNdx, 1, chartControl, chartScale);
+                    System.Windows.Media.Brushes.Black, 1, 1, yAdjustment, InfoBoxWidthAdjustment, InfoBoxFontSize, indexBoxHeight, index.RelSizeSpx, index.RelSizeNdx, 1, chartControl, chartScale);
             }
         }
 

@@ -96,7 +96,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                 RemoveDrawObject("license-errors");
                 List<string> tryAddsOccurred = new List<string>();
                 Dictionary<string, string> symbolMappersDict = new Dictionary<string, string>();
-                bool mapperFileDeleteComplete = false;            
+                bool mapperFileReadComplete = false;            
                 DateTime startDateTime = DateTime.UtcNow;
                 // Reading the mapping file is retried for up to 400 ms. An IOException, for
                 // example while another process holds the file, is logged and followed by a 100 ms
@@ -104,19 +104,19 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                 // absent or after one full successful read.
                 while (DateTime.UtcNow - startDateTime < TimeSpan.FromMilliseconds(400))
                 {
-                    if (!File.Exists(NinjaTrader.Core.Globals.UserDataDir + "sj-symbols.txt") || mapperFileDeleteComplete)
+                    if (!File.Exists(NinjaTrader.Core.Globals.UserDataDir + "sj-symbols.txt") || mapperFileReadComplete)
                         break;
                     try
                     {
-                        foreach (string keys in File.ReadAllLines(NinjaTrader.Core.Globals.UserDataDir + "sj-symbols.txt", System.Text.Encoding.UTF8))
+                        foreach (string line in File.ReadAllLines(NinjaTrader.Core.Globals.UserDataDir + "sj-symbols.txt", System.Text.Encoding.UTF8))
                         {
                             // Each line is taken as "from=to". A line without '=', such as a
                             // blank one, is skipped, and a repeated key keeps its first mapping.
-                            string[] keyValue = keys.Split('=');
+                            string[] keyValue = line.Split('=');
                             if (keyValue.Length > 1 && !symbolMappersDict.ContainsKey(keyValue[0]))
                                 symbolMappersDict.Add(keyValue[0], keyValue[1]);
                         }
-                        mapperFileDeleteComplete = true;
+                        mapperFileReadComplete = true;
                     }
                     catch (IOException e)
                     {
@@ -128,21 +128,21 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                 {
                     if (basket.Value.Show)
                     {
-                        string tL = basket.Value.TickerList;
+                        string tickerList = basket.Value.TickerList;
                         //Replace stock symbol with mapping symbol if there is corresponding mapping symbol
-                        foreach (KeyValuePair<string, string> pair1 in symbolMappersDict)
+                        foreach (KeyValuePair<string, string> mapping in symbolMappersDict)
                         {
                             // A key is replaced only where it stands as a whole symbol, not inside
                             // a longer one, in dictionary order, so an earlier mapping's output
                             // can be rewritten by a later key.
-                            tL = Regex.Replace(tL, @"(?<![\w.])" + Regex.Escape(pair1.Key) + @"(?![\w.])", match => pair1.Value);
+                            tickerList = Regex.Replace(tickerList, @"(?<![\w.])" + Regex.Escape(mapping.Key) + @"(?![\w.])", match => mapping.Value);
                         }
 
                         // PreProcessTickers first strips spaces and turns commas inside
                         // parentheses into '^'. Splitting on '|' then yields one entry per leg,
                         // and empty entries are dropped. For example, "AAPL,MSFT|QQQ" gives
                         // ["AAPL,MSFT", "QQQ"].
-                        List<string> preProcessedTickers = new List<string>(PreProcessTickers(tL).Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries)); //Find how many spreads are in the list. Users provide spreads in this format AAPL|PSQ. Tickers separated by a | means a spread.
+                        List<string> preProcessedTickers = new List<string>(PreProcessTickers(tickerList).Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries)); //Find how many spreads are in the list. Users provide spreads in this format AAPL|PSQ. Tickers separated by a | means a spread.
 
                         // One leg means a plain basket and two legs mean a spread. Three or more
                         // legs only record an error here, and processing of the basket continues
@@ -176,7 +176,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                                 // Symbols are trimmed and upper-cased before index expansion, so
                                 // "$" shortcuts and the SPY/QQQ comparisons below match regardless
                                 // of the user's casing.
-                                List<string> IndividualBasketSymbols = new List<string>(elements.Select(element1 => element1.Trim().ToUpper()).ToArray()); //Ticker symbols: trim and upper them
+                                List<string> IndividualBasketSymbols = new List<string>(elements.Select(ticker => ticker.Trim().ToUpper()).ToArray()); //Ticker symbols: trim and upper them
                                 List<string> ExpandedTickerList = ProcessCoreIndexes(IndividualBasketSymbols); //Convert core indexes into its array of tickers plus checked for errors
                                 foreach (string s in ExpandedTickerList)
                                 {
@@ -309,11 +309,11 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                 //Example:pairs trade F GE and index "DowJoNasTec"-symbol will have DowJoNasTec added into ProcessDict["GE"] and note that "GE" is also a component of "DowJoNasTec".
                 //logically then, "DowJoNasTec" will have to be processed in MarketData(). However without the lookup dictionary, DowJoNasTec will have been processed unnecessarily on an F tick.
 #endregion
-                List<int> dummyIndexArray = new List<int>();
+                List<int> basketKeys = new List<int>();
                 // The lookup uses the instrument's FullName, which must equal the unsigned symbol
                 // string used as the ProcessDict key in Configure.
-                if (ProcessDict.TryGetValue(e.Instrument.FullName, out dummyIndexArray))
-                    foreach (int index in dummyIndexArray)
+                if (ProcessDict.TryGetValue(e.Instrument.FullName, out basketKeys))
+                    foreach (int index in basketKeys)
                         if (BasketsDict.TryGetValue(index, out Basket basket))
                             basket.GuestIndy.ProcessTick(e.Price, e.Instrument.FullName, e.Time);
             }
@@ -351,8 +351,8 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                 activeBar = CurrentBars[0];
             }
             //Last value seen at OnBarUpdate run-time
-            if (ProcessDict.TryGetValue(Instrument.FullName, out List<int> dummyIndexArray))
-                foreach (int index in dummyIndexArray)
+            if (ProcessDict.TryGetValue(Instrument.FullName, out List<int> basketKeys))
+                foreach (int index in basketKeys)
                     if (BasketsDict.TryGetValue(index, out Basket basket))
                     {   
                         basket.GuestIndy.CallOnBarUpdate();

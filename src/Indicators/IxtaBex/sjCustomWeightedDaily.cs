@@ -1375,10 +1375,10 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 							{
 								// Each line is "from=to". A line without "=", such as a blank one,
 								// is skipped, and a repeated "from" keeps its first mapping.
-								var symbol = line.Split('=');
+								var pair = line.Split('=');
 								
-								if(symbol.Length > 1 && !SymbolsDict.ContainsKey(symbol[0]))
-									SymbolsDict.Add(symbol[0], symbol[1]);
+								if(pair.Length > 1 && !SymbolsDict.ContainsKey(pair[0]))
+									SymbolsDict.Add(pair[0], pair[1]);
 							}
 							symbolStreamDone = true;
 							break;
@@ -1410,9 +1410,9 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 								var split = line.Split(',');
 								if(split.Length < 3)
 									continue;
-								DateTime outDate;
+								DateTime splitDate;
 								double multiplier;
-								bool success = DateTime.TryParse(split[1], out outDate);
+								bool success = DateTime.TryParse(split[1], out splitDate);
 								if(!success)
 								{
 									AppErrors.Add("IxtaBex Error: Symbol '" + split[0] + "' has an invalid split date. Use this format: '08/31/2020 16:00'. Note the Military time and no AM or PM.");
@@ -1420,7 +1420,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 								}
 								// The multiplier is parsed with the current culture.
 								if(double.TryParse(split[2], out multiplier) && !SplitsDict.ContainsKey(split[0]))
-									SplitsDict.Add(split[0], new Split(outDate, multiplier));
+									SplitsDict.Add(split[0], new Split(splitDate, multiplier));
 							}
 							splitsStreamDone = true;
 							break;
@@ -1456,72 +1456,72 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 						if(basket.Value.DrawLabel) LabelBaskets.Add(basket.Key);
 
 						var tempTickerList = basket.Value.TickerList; 
-						foreach (var dict in SymbolsDict)
+						foreach (var alias in SymbolsDict)
 						{
 							// Substitutions replace a key on the raw list, applied in dictionary
 							// order, only where it stands as a whole ticker.
-							tempTickerList = Regex.Replace(tempTickerList, @"(?<![\w.])" + Regex.Escape(dict.Key) + @"(?![\w.])", match => dict.Value);
+							tempTickerList = Regex.Replace(tempTickerList, @"(?<![\w.])" + Regex.Escape(alias.Key) + @"(?![\w.])", match => alias.Value);
 						}
 						string[] tickerList = tempTickerList.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
-						List<string> tempList = new List<string>(tickerList.ToArray().Select(element => element.Trim().ToUpper()));
+						List<string> basketTickers = new List<string>(tickerList.ToArray().Select(element => element.Trim().ToUpper()));
 						
 						string[] weightsList = basket.Value.WeightsList.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-						List<string> tempWeights = new List<string>(weightsList.ToArray().Select(element => element.Trim()));
+						List<string> basketWeights = new List<string>(weightsList.ToArray().Select(element => element.Trim()));
 
 						//Validation
-						if (tempList.Count > 25)
+						if (basketTickers.Count > 25)
 						{
 							AppErrors.Add("IxtaBex Error: The maximum number of symbols is 30 per Basket. Please open your preferences and remove some symbols from " + basket.Value.Name);
 							continue;
 						}
 						// Symbols and weights pair by position, so the counts must match.
 						// Otherwise the basket is skipped and left without symbols.
-						if (tempList.Count != tempWeights.Count)
+						if (basketTickers.Count != basketWeights.Count)
 						{
-							AppErrors.Add("IxtaBex Error: Basket " + basket.Key + " has " + tempList.Count + " symbols and " + tempWeights.Count + " weights. Please adjust your preferences so they match.");
+							AppErrors.Add("IxtaBex Error: Basket " + basket.Key + " has " + basketTickers.Count + " symbols and " + basketWeights.Count + " weights. Please adjust your preferences so they match.");
 							continue;
 						}
 						
 						int i = 0;
-						foreach (var symbol in tempList)
+						foreach (var symbol in basketTickers)
 						{
 							//Weight
-							var sign = tempList[i][0] == '-' ? -1 : 1;
+							var sign = basketTickers[i][0] == '-' ? -1 : 1;
 							
-							var symbol2 = tempList[i].TrimStart(new char[] {'-'});
+							var strippedTicker = basketTickers[i].TrimStart(new char[] {'-'});
 							
 							// Weights are parsed with the current culture. A repeated symbol in
 							// one basket throws on the second Add.
-							basket.Value.Symbols.Add(symbol2, new Symbol(symbol2, Convert.ToDouble(tempWeights[i]) * sign, IgnoreTicksThresh));
-							basket.Value.WeightsDict.Add(symbol2, Convert.ToDouble(tempWeights[i]) * sign);
+							basket.Value.Symbols.Add(strippedTicker, new Symbol(strippedTicker, Convert.ToDouble(basketWeights[i]) * sign, IgnoreTicksThresh));
+							basket.Value.WeightsDict.Add(strippedTicker, Convert.ToDouble(basketWeights[i]) * sign);
 
 							//Splits
-							if(SplitsDict.ContainsKey(symbol2))
+							if(SplitsDict.ContainsKey(strippedTicker))
 							{
-								basket.Value.Symbols[symbol2].SplitDate = SplitsDict[symbol2].SplitDate;
-								basket.Value.Symbols[symbol2].SplitMultiplier = SplitsDict[symbol2].SplitMultiplier;
-								basket.Value.Symbols[symbol2].HasSplit = true;
+								basket.Value.Symbols[strippedTicker].SplitDate = SplitsDict[strippedTicker].SplitDate;
+								basket.Value.Symbols[strippedTicker].SplitMultiplier = SplitsDict[strippedTicker].SplitMultiplier;
+								basket.Value.Symbols[strippedTicker].HasSplit = true;
 							}
 
 							//Add Datafeed
-							if(!indexSeriesList.Contains(symbol2))
+							if(!indexSeriesList.Contains(strippedTicker))
 							{
-								AddDataSeries(symbol2, BarsPeriodType.Minute, 1, MarketDataType.Last);
-								indexSeriesList.Add(symbol2);
+								AddDataSeries(strippedTicker, BarsPeriodType.Minute, 1, MarketDataType.Last);
+								indexSeriesList.Add(strippedTicker);
 							}
 							
 							//Fills process Dictionary which is used in the bar update to process the tick data
-							if(ProcessDict.ContainsKey(symbol2))
+							if(ProcessDict.ContainsKey(strippedTicker))
 							{
-								if(!ProcessDict[symbol2].Contains(basket.Key))
+								if(!ProcessDict[strippedTicker].Contains(basket.Key))
 								{
-									ProcessDict[symbol2].Add(basket.Key);
+									ProcessDict[strippedTicker].Add(basket.Key);
 								}
 							} else {
-								var tempList2 = new List<int>();
-								tempList2.Add(basket.Key);
-								ProcessDict.Add(symbol2, tempList2);
+								var basketKeys = new List<int>();
+								basketKeys.Add(basket.Key);
+								ProcessDict.Add(strippedTicker, basketKeys);
 							}
 							
 							i++;
@@ -1535,20 +1535,20 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 				{
 					//Symbols
 					string[] tickers =	ComparisonTickers.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-					List<string> tempList3 =	new List<string>(tickers.ToArray().Select(element => element.Trim().ToUpper()));
+					List<string> indexTickers =	new List<string>(tickers.ToArray().Select(element => element.Trim().ToUpper()));
 					
 					//Weights
 					string[] idxWeights =	IndexWeights.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-					List<string> tempWeights2 =	new List<string>(idxWeights.ToArray().Select(element => element.Trim()));
+					List<string> indexTickerWeights =	new List<string>(idxWeights.ToArray().Select(element => element.Trim()));
 
 					//Validation
-					if (tempList3.Count > 20)
+					if (indexTickers.Count > 20)
 					{
 						AppErrors.Add("IxtaBex Error: For performance reasons, the maximum number of symbols in the Comparison Index is 20. Please open your preferences and remove some symbols.");
 					}
-					if (tempList3.Count != tempWeights2.Count)
+					if (indexTickers.Count != indexTickerWeights.Count)
 					{
-						AppErrors.Add("IxtaBex Error: Your Comparison Index has " + tempList3.Count + " symbols and " + tempWeights2.Count + " weights. Please adjust your preferences so they match.");
+						AppErrors.Add("IxtaBex Error: Your Comparison Index has " + indexTickers.Count + " symbols and " + indexTickerWeights.Count + " weights. Please adjust your preferences so they match.");
 					}
 					
 					// The index is created even when errors were recorded. Those errors stop
@@ -1556,32 +1556,32 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 					index = new Index(ComparisonTickers, ComparisonIndexName, true);
 					
 					int j = 0;
-					foreach (var symbol in tempList3)
+					foreach (var symbol in indexTickers)
 					{
 						// Symbols past the last weight are ignored, so a count mismatch cannot
 						// read past the end of the weights list.
-						if (j >= tempWeights2.Count) break;
+						if (j >= indexTickerWeights.Count) break;
 
 						//Weights
-						var sign = tempList3[j][0] == '-' ? -1 : 1;
+						var sign = indexTickers[j][0] == '-' ? -1 : 1;
 
-						var symbol2 = tempList3[j].TrimStart(new char[] {'-'});
+						var strippedTicker = indexTickers[j].TrimStart(new char[] {'-'});
 
-						index.Symbols.Add(symbol2, new Symbol(symbol2, Convert.ToDouble(tempWeights2[j]) * sign, IgnoreTicksThresh));
-						index.WeightsDict.Add(symbol2, Convert.ToDouble(tempWeights2[j]) * sign);
+						index.Symbols.Add(strippedTicker, new Symbol(strippedTicker, Convert.ToDouble(indexTickerWeights[j]) * sign, IgnoreTicksThresh));
+						index.WeightsDict.Add(strippedTicker, Convert.ToDouble(indexTickerWeights[j]) * sign);
 
 						//Splits
-						if(SplitsDict.ContainsKey(symbol2))
+						if(SplitsDict.ContainsKey(strippedTicker))
 						{
-							index.Symbols[symbol2].SplitDate = SplitsDict[symbol2].SplitDate;
-							index.Symbols[symbol2].SplitMultiplier = SplitsDict[symbol2].SplitMultiplier;
-							index.Symbols[symbol2].HasSplit = true;
+							index.Symbols[strippedTicker].SplitDate = SplitsDict[strippedTicker].SplitDate;
+							index.Symbols[strippedTicker].SplitMultiplier = SplitsDict[strippedTicker].SplitMultiplier;
+							index.Symbols[strippedTicker].HasSplit = true;
 						}
 
-						if(!indexSeriesList.Contains(symbol2))
+						if(!indexSeriesList.Contains(strippedTicker))
 						{
-							AddDataSeries(symbol2, BarsPeriodType.Minute, 1, MarketDataType.Last);
-							indexSeriesList.Add(symbol2);
+							AddDataSeries(strippedTicker, BarsPeriodType.Minute, 1, MarketDataType.Last);
+							indexSeriesList.Add(strippedTicker);
 						}
 
 						j++;

@@ -192,18 +192,18 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 									// fails to parse is shown on the chart and that line is
 									// skipped. A line with fewer fields, such as a blank one, a
 									// bad multiplier or a repeated TICKER is skipped too.
-									var pair = line.Split(new char[]{','});
-									if(pair.Length < 3)
+									var lineParts = line.Split(new char[]{','});
+									if(lineParts.Length < 3)
 										continue;
-									var success = DateTime.TryParse(pair[1], out DateTime result);
+									var success = DateTime.TryParse(lineParts[1], out DateTime splitDate);
 									
 									if(!success)
 									{
-										AppErrors.Add($"IxtaBex Error: Symbol '{pair[0]}' has an invalid split date. Use this format: '08/31/2020 16:00'. Note the Military time and no AM or PM.");
+										AppErrors.Add($"IxtaBex Error: Symbol '{lineParts[0]}' has an invalid split date. Use this format: '08/31/2020 16:00'. Note the Military time and no AM or PM.");
 									}
-									else if(double.TryParse(pair[2], out double multiplier) && !SplitsDict.ContainsKey(pair[0]))
+									else if(double.TryParse(lineParts[2], out double multiplier) && !SplitsDict.ContainsKey(lineParts[0]))
 									{
-										SplitsDict.Add(pair[0], new Split(result, multiplier));
+										SplitsDict.Add(lineParts[0], new Split(splitDate, multiplier));
 									}
 								}
 								splitsRead = true;
@@ -247,9 +247,9 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 						var tempstring = item.Value.TickerList;
 						// Aliases from sj-symbols.txt are swapped in over the whole list, before it
 						// is split, only where they stand as a whole ticker.
-						foreach(var line in symbols)
+						foreach(var alias in symbols)
 						{
-							tempstring = Regex.Replace(tempstring, @"(?<![\w.])" + Regex.Escape(line.Key) + @"(?![\w.])", match => line.Value);
+							tempstring = Regex.Replace(tempstring, @"(?<![\w.])" + Regex.Escape(alias.Key) + @"(?![\w.])", match => alias.Value);
 						}
 						
 						var commaSeparatedTickerList = tempstring.Split(new char[]{ ',' }, StringSplitOptions.RemoveEmptyEntries);

@@ -368,20 +368,20 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
                             // Each split line is "ticker,date,multiplier". A line with fewer fields,
                             // such as a blank one, or a bad multiplier is skipped; a bad date adds
                             // an error and skips the line.
-                            var splitSplit = splitData.Split(',');
-                            if (splitSplit.Length < 3)
+                            var lineParts = splitData.Split(',');
+                            if (lineParts.Length < 3)
                                 continue;
 
                             // datetime splitDate, double splitMultiplier
-                            DateTime jawn;
+                            DateTime splitDate;
                             double multiplier;
-                            if (!DateTime.TryParse(splitSplit[1], out jawn))
+                            if (!DateTime.TryParse(lineParts[1], out splitDate))
                             {
-                                AppErrors.Add("IxtaBex Error: Symbol '" + splitSplit[0] + "' has an invalid split date. Use this format: '08/31/2020 16:00'. Note the Military time and no AM or PM.");
+                                AppErrors.Add("IxtaBex Error: Symbol '" + lineParts[0] + "' has an invalid split date. Use this format: '08/31/2020 16:00'. Note the Military time and no AM or PM.");
                             }
-                            else if (double.TryParse(splitSplit[2], out multiplier))
+                            else if (double.TryParse(lineParts[2], out multiplier))
                             {
-                                SplitsDict.TryAdd(splitSplit[0], new Split(jawn, multiplier));
+                                SplitsDict.TryAdd(lineParts[0], new Split(splitDate, multiplier));
                             }
                         }
                         fileReadIsSuccessful2 = true;
