@@ -93,8 +93,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 					// Any reply other than exactly "OK" is treated as one or more errors separated
 					// by '^'; an empty reply adds one empty error.
 					if (responseString != "OK") {
-						var sResponseErrors = new List<string>(responseString.Split('^'));
-						foreach (string error in sResponseErrors) {
+						foreach (string error in responseString.Split('^')) {
 							if (!LicenseErrors.Contains(error))
 								LicenseErrors.Add(error);
 						}

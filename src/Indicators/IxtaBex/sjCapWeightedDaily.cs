@@ -196,10 +196,9 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                             AppErrors.Add("IxtaBex Error: Please enter some symbols into the preferences.");
                         }
 
-                        var basketTickers = new List<string>();
                         // This list is built and then never read. The tickers actually used come
                         // from the comma split below.
-                        basketTickers = itemBasket.Value.TickerList.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                        var basketTickers = itemBasket.Value.TickerList.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
                         VisibleBaskets.Add(itemBasket.Key);
 
@@ -516,7 +515,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                 // The timer is created once, and only when a chart exists. It is built on the
                 // chart's dispatcher because DispatcherTimer fires on the thread that created it.
                 if (Timer != null || ChartControl == null) return;
-                ChartControl.Dispatcher.InvokeAsync((Action)(() =>
+                ChartControl.Dispatcher.InvokeAsync((() =>
                 {
                     Timer = new DispatcherTimer();
                     // The license check runs again every 165 seconds.
@@ -2537,11 +2536,11 @@ int barWidth, int x, ChartControl chartControl, ChartScale chartScale)
             {
                 // When open equals close, a flat horizontal line as wide as the bar stands in for
                 // a zero-height body.
-                point1.X = (float)x - (barWidth * 0.5f);
-                point1.Y = (float)chartScale.GetYByValue(c);
-                point2.X = (float)x + (barWidth * 0.5f);
-                point2.Y = (float)chartScale.GetYByValue(c);
-                RenderTarget.DrawLine(point1, point2, borderDxBrush, (float)borderWidth);
+                point1.X = x - (barWidth * 0.5f);
+                point1.Y = chartScale.GetYByValue(c);
+                point2.X = x + (barWidth * 0.5f);
+                point2.Y = chartScale.GetYByValue(c);
+                RenderTarget.DrawLine(point1, point2, borderDxBrush, borderWidth);
             }
             // Else find the correct Y values for o and c, find the difference in those, and creat a rectangle of those dimentions, centered on the bar
             else
@@ -2549,9 +2548,9 @@ int barWidth, int x, ChartControl chartControl, ChartScale chartScale)
                 rect.X = x - (barWidth * 0.5f);
                 // In screen coordinates y grows downward, so the larger of open and close gives
                 // the top of the body.
-                rect.Y = (float)chartScale.GetYByValue(Math.Max((float)c, (float)o));
-                rect.Width = (float)barWidth;
-                rect.Height = (float)Math.Abs(chartScale.GetYByValue((float)o) - chartScale.GetYByValue((float)c));
+                rect.Y = chartScale.GetYByValue(Math.Max((float)c, (float)o));
+                rect.Width = barWidth;
+                rect.Height = Math.Abs(chartScale.GetYByValue((float)o) - chartScale.GetYByValue((float)c));
 
                 // Fill the Candle Inside
                 if (c > o)
@@ -2576,10 +2575,10 @@ int barWidth, int x, ChartControl chartControl, ChartScale chartScale)
             // High Wick
             if (h > Math.Max(o, c))
             {
-                point1.X = (float)x;
-                point1.Y = (float)chartScale.GetYByValue(h);
-                point2.X = (float)x;
-                point2.Y = (float)chartScale.GetYByValue(Math.Max(o, c));
+                point1.X = x;
+                point1.Y = chartScale.GetYByValue(h);
+                point2.X = x;
+                point2.Y = chartScale.GetYByValue(Math.Max(o, c));
                 RenderTarget.DrawLine(point1, point2, borderDxBrush, borderWidth);
             }
 
@@ -2587,10 +2586,10 @@ int barWidth, int x, ChartControl chartControl, ChartScale chartScale)
             // Low Wick
             if (l < Math.Min(o, c))
             {
-                point1.X = (float)x;
-                point1.Y = (float)chartScale.GetYByValue(l);
-                point2.X = (float)x;
-                point2.Y = (float)chartScale.GetYByValue(Math.Min(o, c));
+                point1.X = x;
+                point1.Y = chartScale.GetYByValue(l);
+                point2.X = x;
+                point2.Y = chartScale.GetYByValue(Math.Min(o, c));
                 RenderTarget.DrawLine(point1, point2, borderDxBrush, borderWidth);
             }
 
@@ -2604,10 +2603,10 @@ int barWidth, int x, ChartControl chartControl, ChartScale chartScale)
 
             SharpDX.Direct2D1.Brush dxBrush = brush.ToDxBrush(RenderTarget);
 
-            point1.X = (float)prevX;
-            point1.Y = (float)chartScale.GetYByValue(startPrice);
-            point2.X = (float)x;
-            point2.Y = (float)chartScale.GetYByValue(endPrice);
+            point1.X = prevX;
+            point1.Y = chartScale.GetYByValue(startPrice);
+            point2.X = x;
+            point2.Y = chartScale.GetYByValue(endPrice);
 
             RenderTarget.DrawLine(point1, point2, dxBrush, lineWidth);
 
@@ -2678,7 +2677,6 @@ int barWidth, int x, ChartControl chartControl, ChartScale chartScale)
             System.Windows.Media.Brush textBrush, int borderWidth, float opacity, int yAdjustment, int widthAdjustment, int infoBoxFontSize, float height, double relSpxWeight, double relNdxWeight, double relIndexWeight, ChartControl chartControl, ChartScale chartScale)
         {
 
-            ChartControlProperties ccp = chartControl.Properties;
             SharpDX.RectangleF rect = new SharpDX.RectangleF();
 
             rect.X = ChartPanel.X + 5;
@@ -2765,7 +2763,6 @@ int barWidth, int x, ChartControl chartControl, ChartScale chartScale)
         private void drawImpactModeText(bool impactMode, System.Windows.Media.Brush textBrush, float height, int infoBoxFontSize, int yAdjustment, int widthAdjustment, ChartControl chartControl, ChartScale chartScale)
         {
 
-            ChartControlProperties ccp = chartControl.Properties;
             SharpDX.RectangleF rect = new SharpDX.RectangleF();
 
             rect.X = ChartPanel.X + 5;
@@ -2802,7 +2799,6 @@ int barWidth, int x, ChartControl chartControl, ChartScale chartScale)
 
             float barPaintWidth = chartControl.GetBarPaintWidth(chartControl.BarsArray[0]);
             float barDistance = ChartControl.Properties.BarDistance;
-            float difY = barDistance;
 
             SharpDX.RectangleF rect = new SharpDX.RectangleF();
             rect.X = x - barPaintWidth * 0.5f;
@@ -2828,10 +2824,10 @@ int barWidth, int x, ChartControl chartControl, ChartScale chartScale)
             //in the app window
             foreach (var price in priceHistogram)
             {
-                rect.Y = (float)chartScale.GetYByValue(price.Key);
+                rect.Y = chartScale.GetYByValue(price.Key);
                 float vol = (float)price.Value;
                 var scalingFactor = vol / totalVol;
-                rect.Width = (difY * scalingFactor);
+                rect.Width = (barDistance * scalingFactor);
 
                 //The length of the poc needs to exactly match the distance between its y distance from the top and bottom ends, without allowing any free space
                 rect.Height = priceDif;
@@ -3086,8 +3082,7 @@ int barWidth, int x, ChartControl chartControl, ChartScale chartScale)
                 {
                     if (!SymbolsLastsDict.ContainsKey(time))
                     {
-                        Dictionary<string, double> newDict = new Dictionary<string, double>();
-                        SymbolsLastsDict.Add(time, newDict);
+                        SymbolsLastsDict.Add(time, new Dictionary<string, double>());
                     }
 
                     // The state arrives as text and is compared against the enum name. Renaming

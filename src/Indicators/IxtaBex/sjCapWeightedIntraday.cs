@@ -309,10 +309,9 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                 //Example:pairs trade F GE and index "DowJoNasTec"-symbol will have DowJoNasTec added into ProcessDict["GE"] and note that "GE" is also a component of "DowJoNasTec".
                 //logically then, "DowJoNasTec" will have to be processed in MarketData(). However without the lookup dictionary, DowJoNasTec will have been processed unnecessarily on an F tick.
 #endregion
-                List<int> basketKeys = new List<int>();
                 // The lookup uses the instrument's FullName, which must equal the unsigned symbol
                 // string used as the ProcessDict key in Configure.
-                if (ProcessDict.TryGetValue(e.Instrument.FullName, out basketKeys))
+                if (ProcessDict.TryGetValue(e.Instrument.FullName, out List<int> basketKeys))
                     foreach (int index in basketKeys)
                         if (BasketsDict.TryGetValue(index, out Basket basket))
                             basket.GuestIndy.ProcessTick(e.Price, e.Instrument.FullName, e.Time);
@@ -489,9 +488,9 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                 candleRect.X = x - barWidth * 0.5f;
                 // Screen Y grows downward, so the rectangle's top comes from the higher of the
                 // open and the close.
-                candleRect.Y = (float)chartScale.GetYByValue(Math.Max((float)c, (float)o));
+                candleRect.Y = chartScale.GetYByValue(Math.Max((float)c, (float)o));
                 candleRect.Width = barWidth;
-                candleRect.Height = (float)Math.Abs(chartScale.GetYByValue((float)o) - chartScale.GetYByValue((float)c));
+                candleRect.Height = Math.Abs(chartScale.GetYByValue((float)o) - chartScale.GetYByValue((float)c));
                 if (c > o)
                 {
                     SharpDX.Direct2D1.Brush upDx = upCandleBrush.ToDxBrush(RenderTarget);
@@ -607,8 +606,6 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
         /// </summary>
         private void drawInfoBox(string headingText, ConcurrentDictionary<string, double> weights, Brush backBrush, Brush borderBrush, Brush textBrush, int borderWidth, float opacity, int yAdjustment, int widthAdjustment, int infoBoxFontSize, float height, double relSpxWeight, double relNdxWeight, ChartControl chartControl, ChartScale chartScale)
         {
-            ChartControlProperties props = chartControl.Properties;
-
             SharpDX.RectangleF infoRect = new SharpDX.RectangleF();
             infoRect.X = ChartPanel.X + 5;
             infoRect.Y = ChartPanel.Y + yAdjustment;
@@ -679,8 +676,6 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
         /// </summary>
         private void drawImpactModeText(bool impactMode, Brush textBrush, float height, int infoBoxFontSize, int yAdjustment, int widthAdjustment, ChartControl chartControl, ChartScale chartScale)
         {
-            ChartControlProperties props = chartControl.Properties;
-
             SharpDX.RectangleF infoRect = new SharpDX.RectangleF();
             infoRect.X = ChartPanel.X + 5;
             infoRect.Y = ChartPanel.Y + yAdjustment;
@@ -715,7 +710,6 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
             // Set to full bar with so that bars overlap for proper color blending when opacity is applied
             float barWidth = chartControl.GetBarPaintWidth(chartControl.BarsArray[0]);
             float maxProfileBarWidth = ChartControl.Properties.BarDistance;
-            float paintedWidth = maxProfileBarWidth;
             SharpDX.RectangleF bar = new SharpDX.RectangleF();
             bar.X = x - (barWidth * 0.5f);
             float maxVol = (float)pocVol;
@@ -739,7 +733,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
                 bar.Y = chartScale.GetYByValue(pair.Key); // the top y of the rectangle
                 currentPrice = (float)pair.Value;
                 relativePrice = currentPrice / maxVol; //If maxVol = 100 and its current time's volume is 50 then relativeVol = 50/100=0.5
-                bar.Width = paintedWidth * relativePrice; //The length of the rectangle is the volume, and the opacity blends to indicate heavy vs light volume at any given price
+                bar.Width = maxProfileBarWidth * relativePrice; //The length of the rectangle is the volume, and the opacity blends to indicate heavy vs light volume at any given price
                 bar.Height = h;
                 if (maxVol == currentPrice)
                 {

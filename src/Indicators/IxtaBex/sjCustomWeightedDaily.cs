@@ -213,8 +213,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 					// transition time.
 					if(!SymbolsLastsDict.ContainsKey(time))
 					{
-						var symbolsLastsDictTemp = new Dictionary<string, double>();
-						SymbolsLastsDict.Add(time, symbolsLastsDictTemp);
+						SymbolsLastsDict.Add(time, new Dictionary<string, double>());
 					}
 					// The state arrives as a string, so the comparison depends on the exact text
 					// of the realtime state name.
@@ -1858,11 +1857,11 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 				else
 				{
 					candleRect.X = x - (float)(barWidth * .5);
-					candleRect.Y = (float)chartScale.GetYByValue(Math.Max(c, o));
+					candleRect.Y = chartScale.GetYByValue(Math.Max(c, o));
 					candleRect.Width = barWidth;
 					// Height comes from the pixel distance, so it is positive whichever way the
 					// candle moved.
-					candleRect.Height = (float)Math.Abs(chartScale.GetYByValue(o) - chartScale.GetYByValue(c));
+					candleRect.Height = Math.Abs(chartScale.GetYByValue(o) - chartScale.GetYByValue(c));
 
 					if (c > o)
 					{
@@ -1986,8 +1985,6 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 
 		    private void drawInfoBox(string headingText, Dictionary<string, double> weights, Brush backBrush, Brush borderBrush, Brush textBrush, int borderWidth, float opacity, int yAdjustment, int widthAdjustment, int infoBoxFontSize, float height, double relIndexWeight, ChartControl chartControl, ChartScale chartScale)
 		    {
-				ChartControlProperties p = chartControl.Properties;
-
 				//Set the x,y,width,height of the rectangle
 				SharpDX.RectangleF r = new SharpDX.RectangleF();
 				// Boxes are anchored to the panel's top-left corner; yAdjustment stacks them
@@ -2059,7 +2056,6 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 				
 				float barWidth = chartControl.GetBarPaintWidth(chartControl.BarsArray[0]);
 				float maxWidth = ChartControl.Properties.BarDistance;
-				float halfWidth = maxWidth;
 
 				SharpDX.RectangleF levelRect = new SharpDX.RectangleF();
 				levelRect.X = x - barWidth * 0.5f;
@@ -2080,12 +2076,12 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 
 				foreach (KeyValuePair<double, double> p in priceLevels)
 				{
-					levelRect.Y = (float)chartScale.GetYByValue(p.Key);
+					levelRect.Y = chartScale.GetYByValue(p.Key);
 
 					float val = (float)p.Value;
 					float percentage = ((val/ volMax));
 					
-					levelRect.Width = halfWidth * percentage;
+					levelRect.Width = maxWidth * percentage;
 					levelRect.Height = barHeight;
 					
 					// The level equal to the maximum volume is filled with the point-of-control

@@ -337,7 +337,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 				{
 					return;
 				}
-				ChartControl.Dispatcher.InvokeAsync((Action)(() =>
+				ChartControl.Dispatcher.InvokeAsync((() =>
 				{
 					Timer = new DispatcherTimer();
 					Timer.Interval = TimeSpan.FromMilliseconds(165000);
@@ -731,8 +731,6 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 		private void drawInfoBox(string headingText, Dictionary<string, double> weights, Brush backBrush, Brush borderBrush, Brush textBrush, int borderWidth, float opacity,
 			int yAdjustment, int widthAdjustment, int infoBoxFontSize, float height, double relSpxWeight, double relNdxWeight, ChartControl chartControl, ChartScale chartScale)
         {
-			var properties = chartControl.Properties;
-			
 			var rect = new SharpDX.RectangleF();
 			rect.X = ChartPanel.X + 5;
 			rect.Y = ChartPanel.Y + yAdjustment;
@@ -810,8 +808,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 			var borderBrushDx = borderBrush.ToDxBrush(RenderTarget);
 			var profileBrushDx = profileBrush.ToDxBrush(RenderTarget);
 			float barWidth = chartControl.GetBarPaintWidth(chartControl.BarsArray[0]);
-			float barDistance = ChartControl.Properties.BarDistance;
-			float maxWidth = barDistance;
+			float maxWidth = ChartControl.Properties.BarDistance;
 			
 			var rect = new SharpDX.RectangleF();
 			rect.X = x - barWidth * 0.5f;

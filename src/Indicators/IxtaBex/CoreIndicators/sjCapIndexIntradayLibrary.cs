@@ -70,7 +70,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
             // at or before it, and symbols with no split entry, pass through unchanged.
             if (SplitsDict.TryGetValue(instrument, out split) && (time > split.SplitDate))
             {
-                return (double)(price * split.SplitMultiplier);
+                return price * split.SplitMultiplier;
             }
             else
             {
@@ -106,7 +106,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
                         if (i == kv.Value.LegNumber)
                         {
                             kv.Value.StartingCostPerShare = kv.Value.Last;
-                            legMarketCap += (double)kv.Value.StartingMarketCap;
+                            legMarketCap += kv.Value.StartingMarketCap;
                         }
                     }
                     foreach (KeyValuePair<string, Symbol> kv in Symbols)
@@ -199,7 +199,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
                         // becomes long.
                         if (indexSymbol[0] == '-' && tickerIsShort != false)
                         {
-                            newTickers.Add(indexSymbol.TrimStart('-')); ;
+                            newTickers.Add(indexSymbol.TrimStart('-'));
                         }
                         else if (indexSymbol[0] != '-' && tickerIsShort != false)
                         {
@@ -396,8 +396,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
                 // Legs are separated by '|' and each leg's tickers by ','. The leg count sets the
                 // equal split in the weight formula.
                 List<string> originalTickerList = new List<string>(PreProcessTickers(TickerList).Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries));
-                var count = originalTickerList.Count();
-                LegCount = count;
+                LegCount = originalTickerList.Count;
                 int x = 1;
                 foreach (string tickerList in originalTickerList)
                 {
@@ -482,7 +481,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
             // kept.
             if (result != 0)
             {
-                last = result + StartingAdjustment; ;
+                last = result + StartingAdjustment;
                 prevLast = last;
             }
         }
@@ -604,7 +603,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
             {
                 StartingMarketCap = startingMarketCap;
                 Direction = direction;
-                BasketTotalStartingValue = (double)basketTotalStartingValue;
+                BasketTotalStartingValue = basketTotalStartingValue;
                 Ticker = ticker;
                 Last = 0;
                 LegNumber = legNumber;
@@ -618,7 +617,7 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
                 if (Last == 0)
                     return 0;
 
-                return (double)(Last * Multiplier);
+                return Last * Multiplier;
             }
         }
 
