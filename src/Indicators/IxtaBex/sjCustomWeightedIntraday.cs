@@ -244,15 +244,15 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex
 							LabelBaskets.Add(item.Key);
 						}
 						
-						var tempstring = item.Value.TickerList;
+						var tickerList = item.Value.TickerList;
 						// Aliases from sj-symbols.txt are swapped in over the whole list, before it
 						// is split, only where they stand as a whole ticker.
 						foreach(var alias in symbols)
 						{
-							tempstring = Regex.Replace(tempstring, @"(?<![\w.])" + Regex.Escape(alias.Key) + @"(?![\w.])", match => alias.Value);
+							tickerList = Regex.Replace(tickerList, @"(?<![\w.])" + Regex.Escape(alias.Key) + @"(?![\w.])", match => alias.Value);
 						}
 						
-						var commaSeparatedTickerList = tempstring.Split(new char[]{ ',' }, StringSplitOptions.RemoveEmptyEntries);
+						var commaSeparatedTickerList = tickerList.Split(new char[]{ ',' }, StringSplitOptions.RemoveEmptyEntries);
 						List<string> listTickerList = new List<string>(commaSeparatedTickerList.Select(element => element.Trim().ToUpper()).ToArray());
 						
 						var commaSeparatedWeightsList = item.Value.WeightsList.Split(new char[]{ ',' }, StringSplitOptions.RemoveEmptyEntries);

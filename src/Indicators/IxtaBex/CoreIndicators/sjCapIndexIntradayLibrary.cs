@@ -188,10 +188,10 @@ namespace NinjaTrader.NinjaScript.Indicators.IxtaBex.CoreIndicators
                 {
                     tickerIsShort = true;
                 }
-                var auxIndex = originalTicker.TrimStart('-');
-                if (sjUtilities.sjFund.IndexesDict.ContainsKey(auxIndex))
+                var indexName = originalTicker.TrimStart('-');
+                if (sjUtilities.sjFund.IndexesDict.ContainsKey(indexName))
                 {
-                    var indexSymbols = sjUtilities.sjFund.IndexesDict[auxIndex].Split(',');
+                    var indexSymbols = sjUtilities.sjFund.IndexesDict[indexName].Split(',');
                     foreach (var indexSymbol in indexSymbols)
                     {
                         // The sign of each member is combined with the sign of the index entry: a
